@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour {
 		playerCars[0].SetActive(false);
 		playerCars[1].SetActive(false);
 		playerCars[2].SetActive(false);
-		carIndex = PlayerPrefs.GetInt("CarSelected");
+		carIndex = PlayerPrefManager.GetTaxiNo ();
 		playerCars[carIndex].SetActive(true);
 		loadingPanel = GameObject.Find ("Loading");
 		loadingBar = GameObject.Find ("LoadingBar").GetComponent<Image> ();

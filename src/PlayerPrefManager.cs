@@ -91,12 +91,12 @@ public class PlayerPrefManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Presence check too, so any saved level count reads back as 1.
+    /// Returns 0 until a level count has been saved.
     /// </summary>
     public static int GetLevelCount(){
         if (PlayerPrefs.HasKey("levelCount"))
         {
-            return 1;
+            return PlayerPrefs.GetInt("levelCount");
         }
         else
         {
