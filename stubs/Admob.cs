@@ -1,7 +1,8 @@
 // Stand-in for the AdMob plugin (admob): no ads are served. An interstitial is ready once loaded;
-// showing it prints a line, uses it up and reports it closed, as when the viewer closes it. Banners
-// print a line when shown or removed.
+// showing it prints a line, uses it up and reports it closed, as when the viewer closes it. A banner
+// prints a line when it comes up or goes away.
 using System;
+using System.Collections.Generic;
 
 namespace admob {
 
@@ -23,6 +24,7 @@ namespace admob {
 	public class Admob {
 		static Admob instance;
 		bool interstitialReady;
+		readonly HashSet<string> banners = new HashSet<string> ();
 		public event AdmobEventHandler interstitialEventHandler;
 
 		public static Admob Instance () {
@@ -43,8 +45,12 @@ namespace admob {
 		}
 
 		public void showNativeBannerRelative (AdSize size, int position, int marginY, string adUnitId, string name) {
-			Console.WriteLine ("ad: banner " + name + " shown");
+			if (banners.Add (name))
+				Console.WriteLine ("ad: banner " + name + " shown");
 		}
-		public void removeNativeBanner (string name) { Console.WriteLine ("ad: banner " + name + " removed"); }
+		public void removeNativeBanner (string name) {
+			if (banners.Remove (name))
+				Console.WriteLine ("ad: banner " + name + " removed");
+		}
 	}
 }
