@@ -238,7 +238,6 @@ public class GameManager : MonoBehaviour {
 
 					things.gameObject.SetActive (true);
 				}
-				Time.timeScale = 1f;
 			}
 
 			//**********Add to hide
@@ -885,7 +884,7 @@ public class GameManager : MonoBehaviour {
 			things.gameObject.SetActive (true);
 		}
 		AudioListener.pause = false;
-		// Clearing hault ends the frozen instruction state, and Update then keeps timeScale at 1.
+		// Clearing hault ends the frozen instruction state; time runs again from here.
 		hault = false;
 		boolThings2Hide = false;
 	}
