@@ -42,7 +42,7 @@ public static class Scenes {
 		else if (name == "petrolLevel")
 			PetrolLevel ();
 		else if (name != "levelSelection")
-			Level ();
+			Level (name);
 	}
 
 	static GameObject Obj (string name, float x = 0, float z = 0) {
@@ -81,7 +81,7 @@ public static class Scenes {
 
 	// A level, "01" to "10": the taxi starts at the origin, the pick points, customers and sensors lie
 	// ahead, the danger points off to the side, and each traffic wave drives 60 along z to its target.
-	static void Level () {
+	static void Level (string name) {
 		GameManager level = Obj ("GameManager").AddComponent<GameManager> ();
 		level.playerCars = Row ("taxi", 3, 0, 0);
 		foreach (GameObject taxi in level.playerCars) {
@@ -111,7 +111,7 @@ public static class Scenes {
 		level.goPassengerText = Label ("goPassengerText");
 		level.goDestinationText = Label ("goDestinationText");
 		level.topMoneyText = Label ("topMoneyText");
-		level.countLevel = SceneManager.GetActiveScene ().buildIndex - 2;
+		level.countLevel = int.Parse (name);
 		Obj ("Loading");
 		Obj ("LoadingBar").AddComponent<Image> ();
 		level.instructionPanel = Obj ("instructionPanel");
