@@ -83,9 +83,8 @@ public static class Scenes {
 	// ahead, the danger points off to the side, and each traffic wave drives 60 along z to its target.
 	static void Level (string name) {
 		GameManager level = Obj ("GameManager").AddComponent<GameManager> ();
-		level.playerCars = Row ("taxi", 3, 0, 0);
+		level.playerCars = new [] { Obj ("taxi0"), Obj ("taxi1"), Obj ("taxi2") };
 		foreach (GameObject taxi in level.playerCars) {
-			taxi.transform.position = new Vector3 (0, 0, 0);
 			taxi.tag = "Player";
 			taxi.AddComponent<Rigidbody> ();
 		}
