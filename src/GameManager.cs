@@ -671,9 +671,7 @@ public class GameManager : MonoBehaviour {
 			// frame.
 			if (deathSence [0] != null && Vector3.Distance (playerCars[carIndex].transform.position, deathSence [0].transform.position) <= 2) {
 				isMissionFailed = true;
-				// goPassengerText is destroyed here, yet later count stages still call
-				// goPassengerText.gameObject.
-				Destroy (goPassengerText);
+				goPassengerText.gameObject.SetActive (false);
 
 				foreach (GameObject hide in customer) {
 
@@ -682,7 +680,7 @@ public class GameManager : MonoBehaviour {
 
 			}else if(deathSence [1] != null && Vector3.Distance (playerCars[carIndex].transform.position, deathSence [1].transform.position) <= 2){
 				isMissionFailed = true;
-				Destroy (goPassengerText);
+				goPassengerText.gameObject.SetActive (false);
 
 				foreach (GameObject hide in customer) {
 
@@ -690,7 +688,7 @@ public class GameManager : MonoBehaviour {
 				} 
 			}else if(deathSence [2] != null && Vector3.Distance (playerCars[carIndex].transform.position, deathSence [2].transform.position) <= 2){
 				isMissionFailed = true;
-				Destroy (goPassengerText);
+				goPassengerText.gameObject.SetActive (false);
 
 				foreach (GameObject hide in customer) {
 
@@ -698,7 +696,7 @@ public class GameManager : MonoBehaviour {
 				} 
 			}else if(deathSence [3] != null && Vector3.Distance (playerCars[carIndex].transform.position, deathSence [3].transform.position) <= 2){
 				isMissionFailed = true;
-				Destroy (goPassengerText);
+				goPassengerText.gameObject.SetActive (false);
 
 				foreach (GameObject hide in customer) {
 

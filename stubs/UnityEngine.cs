@@ -81,13 +81,26 @@ namespace UnityEngine {
 	}
 
 	public class Component : Object {
-		public GameObject gameObject { get; internal set; }
+		GameObject owner;
+		// A destroyed component's members can no longer be read.
+		public GameObject gameObject {
+			get {
+				if (destroyed)
+					throw new MissingReferenceException ("The " + GetType ().Name + " has been destroyed.");
+				return owner;
+			}
+			internal set { owner = value; }
+		}
 		public Transform transform { get { return gameObject.transform; } }
 
 		internal override void Remove () {
 			base.Remove ();
-			gameObject.components.Remove (this);
+			owner.components.Remove (this);
 		}
+	}
+
+	public class MissingReferenceException : Exception {
+		public MissingReferenceException (string message) : base (message) { }
 	}
 
 	public class Behaviour : Component { }

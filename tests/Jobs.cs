@@ -409,6 +409,7 @@ public class Jobs {
 		GameManager level = Level ();
 		Vector3 passed = level.deathSence [0].transform.position;
 		GameManager.cubeColliderBool = 1;
+		GameManager.count = 1;
 		Scenes.Frames (1);
 		Assert.True (level.deathSence [0] == null);
 		level.playerCars [0].transform.position = passed;
