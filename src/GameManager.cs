@@ -888,7 +888,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void hornButton(){
-		AudioSource.PlayClipAtPoint (horn, new Vector3 (5, 1, 2));
+		AudioSource.PlayClipAtPoint (horn, playerCars [carIndex].transform.position);
 		Instantiate (horn ,Camera.main.transform.position , Camera.main.transform.rotation );
 	}
 

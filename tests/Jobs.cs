@@ -257,7 +257,8 @@ public class Jobs {
 		Assert.True (AudioListener.pause);
 		level.audioOn ();
 		Assert.False (AudioListener.pause);
-		Assert.Contains ("sound: horn", Printed (level.hornButton));
+		level.playerCars [0].transform.position = new Vector3 (300, 0, 40);
+		Assert.Contains ("sound: horn at (300, 0, 40)", Printed (level.hornButton));
 
 		level.Restart ();
 		Assert.Equal ("03", Scene ());
