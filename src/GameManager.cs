@@ -921,4 +921,8 @@ public class GameManager : MonoBehaviour {
 			isLoading = false;
 		}
 	}
+
+	void OnDestroy () {
+		admob.Admob.Instance ().interstitialEventHandler -= onInterstitialEvent;
+	}
 }

@@ -157,4 +157,9 @@ public class controllerMainMenu : MonoBehaviour {
             Admob.Instance().showNativeBannerRelative(new AdSize(360, 132), AdPosition.TOP_RIGHT, 0,  "YOUR_NATIVE_BANNER_AD_UNIT_ID", "MainMenu");
         }
     }
+
+    void OnDestroy()
+    {
+        Admob.Instance().interstitialEventHandler -= onInterstitialEvent;
+    }
 }

@@ -68,6 +68,8 @@ namespace UnityEngine {
 
 		internal override void Remove () {
 			base.Remove ();
+			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour> ())
+				Engine.Call (behaviour, "OnDestroy");
 			foreach (Component component in components)
 				component.destroyed = true;
 			Engine.objects.Remove (this);
