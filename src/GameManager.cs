@@ -236,7 +236,7 @@ public class GameManager : MonoBehaviour {
 				instructionPanel.gameObject.SetActive (false);
 				foreach (GameObject things in things2Gide) {
 
-					things.gameObject.SetActive (true);
+					things.gameObject.SetActive (!boolThings2Hide);
 				}
 			}
 
