@@ -911,9 +911,6 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void onInterstitialEvent(string eventName, string msg){
-		
-		admob.Admob adMob = admob.Admob.Instance ();
-
 		// Closing the interstitial ends the loading screen immediately instead of waiting the full
 		// 6 seconds.
 		if (eventName == admob.AdmobEvent.onAdClosed) {

@@ -148,7 +148,6 @@ public class controllerMainMenu : MonoBehaviour {
 
     void onInterstitialEvent(string eventName, string msg)
     {
-        Admob a = Admob.Instance();
         // Closing the ad ends loading at once rather than waiting for the timer, then shows the
         // menu banner.
         if (eventName == AdmobEvent.onAdClosed)
