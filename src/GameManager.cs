@@ -476,9 +476,9 @@ public class GameManager : MonoBehaviour {
 					// x, y and z are reused across stages. A new wave overwrites the references,
 					// and any car still moving from the previous wave is no longer steered or
 					// destroyed.
-					x = Instantiate (roboCar1, carInstantiator1.position, carInstantiator1.rotation) as GameObject;
-					y = Instantiate (roboCar2, carInstantiator1b.position, carInstantiator1b.rotation) as GameObject;
-					z = Instantiate (roboCar3, carInstantiator1c.position, carInstantiator1c.rotation) as GameObject;
+					x = Instantiate (roboCar1, carInstantiator1.position, carInstantiator1.rotation);
+					y = Instantiate (roboCar2, carInstantiator1b.position, carInstantiator1b.rotation);
+					z = Instantiate (roboCar3, carInstantiator1c.position, carInstantiator1c.rotation);
 
 					trafficGeneratorBool = false;
 
@@ -537,9 +537,9 @@ public class GameManager : MonoBehaviour {
 				if (trafficGeneratorBool) {
 
 
-					x = Instantiate (roboCar1, carInstantiator2a.position, carInstantiator2a.rotation) as GameObject;
-					y = Instantiate (roboCar2, carInstantiator2b.position, carInstantiator2b.rotation) as GameObject;
-					z = Instantiate (roboCar3, carInstantiator2c.position, carInstantiator2c.rotation) as GameObject;
+					x = Instantiate (roboCar1, carInstantiator2a.position, carInstantiator2a.rotation);
+					y = Instantiate (roboCar2, carInstantiator2b.position, carInstantiator2b.rotation);
+					z = Instantiate (roboCar3, carInstantiator2c.position, carInstantiator2c.rotation);
 
 					trafficGeneratorBool = false;
 
@@ -599,7 +599,7 @@ public class GameManager : MonoBehaviour {
 			} else if (trafficGeneratorCount == 3) {
 				if (trafficGeneratorBool) {
 					
-					x = Instantiate (roboCar1, carInstantiator3.position, carInstantiator3.rotation) as GameObject;
+					x = Instantiate (roboCar1, carInstantiator3.position, carInstantiator3.rotation);
 
 
 					trafficGeneratorBool =false;
@@ -628,8 +628,8 @@ public class GameManager : MonoBehaviour {
 			} else if (trafficGeneratorCount == 4) {
 				if (trafficGeneratorBool) {
 					
-					x = Instantiate (roboCar1, carInstantiatorLast1.position, carInstantiatorLast1.rotation) as GameObject;
-					y = Instantiate (roboCar2, carInstantiatorLast2.position, carInstantiatorLast2.rotation) as GameObject;
+					x = Instantiate (roboCar1, carInstantiatorLast1.position, carInstantiatorLast1.rotation);
+					y = Instantiate (roboCar2, carInstantiatorLast2.position, carInstantiatorLast2.rotation);
 
 					trafficGeneratorBool=false;
 				}
