@@ -97,9 +97,9 @@ public class GameManager : MonoBehaviour {
 	//************Horn************
 	public AudioClip horn;
 
-	GameObject x;
-	GameObject y;
-	GameObject z;
+	GameObject trafficCar1;
+	GameObject trafficCar2;
+	GameObject trafficCar3;
 
 	public GameObject[] deathSence;
 
@@ -473,63 +473,63 @@ public class GameManager : MonoBehaviour {
 			if(trafficGeneratorCount == 1){
 				if (trafficGeneratorBool) {
 					
-					// x, y and z are reused across stages. A new wave overwrites the references,
-					// and any car still moving from the previous wave is no longer steered or
-					// destroyed.
-					x = Instantiate (roboCar1, carInstantiator1.position, carInstantiator1.rotation);
-					y = Instantiate (roboCar2, carInstantiator1b.position, carInstantiator1b.rotation);
-					z = Instantiate (roboCar3, carInstantiator1c.position, carInstantiator1c.rotation);
+					// trafficCar1 to trafficCar3 are reused across stages. A new wave overwrites the
+					// references, and any car still moving from the previous wave is no longer steered
+					// or destroyed.
+					trafficCar1 = Instantiate (roboCar1, carInstantiator1.position, carInstantiator1.rotation);
+					trafficCar2 = Instantiate (roboCar2, carInstantiator1b.position, carInstantiator1b.rotation);
+					trafficCar3 = Instantiate (roboCar3, carInstantiator1c.position, carInstantiator1c.rotation);
 
 					trafficGeneratorBool = false;
 
 				}
 
-				if (x != null) {
+				if (trafficCar1 != null) {
 
-					x.transform.LookAt (carDestin1.transform);
+					trafficCar1.transform.LookAt (carDestin1.transform);
 				}
 
-				if (y != null) {
+				if (trafficCar2 != null) {
 
-					y.transform.LookAt (carDestin1.transform);
+					trafficCar2.transform.LookAt (carDestin1.transform);
 				}
 
-				if (z != null) {
+				if (trafficCar3 != null) {
 
-					z.transform.LookAt (carDestin1.transform);
+					trafficCar3.transform.LookAt (carDestin1.transform);
 				}
 
-				if (x != null) {
+				if (trafficCar1 != null) {
 
 					// Traffic moves a fixed 0.5 to 0.7 units per frame toward the stage target and
 					// is destroyed within 5 units of it.
-					x.transform.position = Vector3.MoveTowards (x.transform.position, carDestin1.transform.position, 0.7f);
+					trafficCar1.transform.position = Vector3.MoveTowards (trafficCar1.transform.position, carDestin1.transform.position, 0.7f);
 				}
 
-				if (y != null) {
+				if (trafficCar2 != null) {
 
-					y.transform.position = Vector3.MoveTowards (y.transform.position, carDestin1.transform.position, 0.6f);
+					trafficCar2.transform.position = Vector3.MoveTowards (trafficCar2.transform.position, carDestin1.transform.position, 0.6f);
 
 				}
 
-				if (z != null) {
+				if (trafficCar3 != null) {
 
-					z.transform.position = Vector3.MoveTowards (z.transform.position, carDestin1.transform.position, 0.5f);
+					trafficCar3.transform.position = Vector3.MoveTowards (trafficCar3.transform.position, carDestin1.transform.position, 0.5f);
 				}
 
 				//Breaking
-				if (x != null && Vector3.Distance (x.transform.position, carDestin1.transform.position) <= 5f) { 
-					Destroy (x);
+				if (trafficCar1 != null && Vector3.Distance (trafficCar1.transform.position, carDestin1.transform.position) <= 5f) { 
+					Destroy (trafficCar1);
 					Debug.Log ("I am not nul");
 				}
 
-				if (y != null && Vector3.Distance (y.transform.position, carDestin1.transform.position) <= 5f) {
-					Destroy (y);
+				if (trafficCar2 != null && Vector3.Distance (trafficCar2.transform.position, carDestin1.transform.position) <= 5f) {
+					Destroy (trafficCar2);
 				}
 
 
-				if (z != null && Vector3.Distance (z.transform.position, carDestin1.transform.position) <= 5f) {
-					Destroy (z);
+				if (trafficCar3 != null && Vector3.Distance (trafficCar3.transform.position, carDestin1.transform.position) <= 5f) {
+					Destroy (trafficCar3);
 				}
 
 
@@ -537,89 +537,89 @@ public class GameManager : MonoBehaviour {
 				if (trafficGeneratorBool) {
 
 
-					x = Instantiate (roboCar1, carInstantiator2a.position, carInstantiator2a.rotation);
-					y = Instantiate (roboCar2, carInstantiator2b.position, carInstantiator2b.rotation);
-					z = Instantiate (roboCar3, carInstantiator2c.position, carInstantiator2c.rotation);
+					trafficCar1 = Instantiate (roboCar1, carInstantiator2a.position, carInstantiator2a.rotation);
+					trafficCar2 = Instantiate (roboCar2, carInstantiator2b.position, carInstantiator2b.rotation);
+					trafficCar3 = Instantiate (roboCar3, carInstantiator2c.position, carInstantiator2c.rotation);
 
 					trafficGeneratorBool = false;
 
 				} 
 
 
-				if (x != null) {
+				if (trafficCar1 != null) {
 
-					x.transform.LookAt (carDestin2.transform);
+					trafficCar1.transform.LookAt (carDestin2.transform);
 				}
 
-				if (y != null) {
+				if (trafficCar2 != null) {
 
-					y.transform.LookAt (carDestin2.transform);
-				}
-
-
-				if (z != null) {
-
-					z.transform.LookAt (carDestin2.transform);
-				}
-
-				if (x != null) {
-
-					x.transform.position = Vector3.MoveTowards (x.transform.position, carDestin2.transform.position, 0.7f);
+					trafficCar2.transform.LookAt (carDestin2.transform);
 				}
 
 
-				if (y != null) {
+				if (trafficCar3 != null) {
 
-					y.transform.position = Vector3.MoveTowards (y.transform.position, carDestin2.transform.position, 0.6f);
+					trafficCar3.transform.LookAt (carDestin2.transform);
+				}
+
+				if (trafficCar1 != null) {
+
+					trafficCar1.transform.position = Vector3.MoveTowards (trafficCar1.transform.position, carDestin2.transform.position, 0.7f);
 				}
 
 
-				if (z != null) {
+				if (trafficCar2 != null) {
 
-					z.transform.position = Vector3.MoveTowards (z.transform.position, carDestin2.transform.position, 0.5f);
+					trafficCar2.transform.position = Vector3.MoveTowards (trafficCar2.transform.position, carDestin2.transform.position, 0.6f);
+				}
+
+
+				if (trafficCar3 != null) {
+
+					trafficCar3.transform.position = Vector3.MoveTowards (trafficCar3.transform.position, carDestin2.transform.position, 0.5f);
 
 				}
 
 				//Breaking
-				if (x != null && Vector3.Distance (x.transform.position, carDestin2.transform.position) <= 5f) { 
-					Destroy (x);
+				if (trafficCar1 != null && Vector3.Distance (trafficCar1.transform.position, carDestin2.transform.position) <= 5f) { 
+					Destroy (trafficCar1);
 					Debug.Log ("I am not nul");
 				}
 
-				if (y != null && Vector3.Distance (y.transform.position, carDestin2.transform.position) <= 5f) {
-					Destroy (y);
+				if (trafficCar2 != null && Vector3.Distance (trafficCar2.transform.position, carDestin2.transform.position) <= 5f) {
+					Destroy (trafficCar2);
 				}
 
 
-				if (z != null && Vector3.Distance (z.transform.position, carDestin2.transform.position) <= 5f) {
-					Destroy (z);
+				if (trafficCar3 != null && Vector3.Distance (trafficCar3.transform.position, carDestin2.transform.position) <= 5f) {
+					Destroy (trafficCar3);
 				}
 
 
 			} else if (trafficGeneratorCount == 3) {
 				if (trafficGeneratorBool) {
 					
-					x = Instantiate (roboCar1, carInstantiator3.position, carInstantiator3.rotation);
+					trafficCar1 = Instantiate (roboCar1, carInstantiator3.position, carInstantiator3.rotation);
 
 
 					trafficGeneratorBool =false;
 				}
 
-				if (x != null) {
+				if (trafficCar1 != null) {
 
-					x.transform.LookAt (carDestin3.transform);
+					trafficCar1.transform.LookAt (carDestin3.transform);
 				}
 
 			
-				if (x != null) {
+				if (trafficCar1 != null) {
 
-					x.transform.position = Vector3.MoveTowards (x.transform.position, carDestin3.transform.position, 0.6f);
+					trafficCar1.transform.position = Vector3.MoveTowards (trafficCar1.transform.position, carDestin3.transform.position, 0.6f);
 				}
 			
 
 				//Breaking
-				if (x != null && Vector3.Distance (x.transform.position, carDestin3.transform.position) <= 5f) { 
-					Destroy (x);
+				if (trafficCar1 != null && Vector3.Distance (trafficCar1.transform.position, carDestin3.transform.position) <= 5f) { 
+					Destroy (trafficCar1);
 
 				}
 
@@ -628,39 +628,39 @@ public class GameManager : MonoBehaviour {
 			} else if (trafficGeneratorCount == 4) {
 				if (trafficGeneratorBool) {
 					
-					x = Instantiate (roboCar1, carInstantiatorLast1.position, carInstantiatorLast1.rotation);
-					y = Instantiate (roboCar2, carInstantiatorLast2.position, carInstantiatorLast2.rotation);
+					trafficCar1 = Instantiate (roboCar1, carInstantiatorLast1.position, carInstantiatorLast1.rotation);
+					trafficCar2 = Instantiate (roboCar2, carInstantiatorLast2.position, carInstantiatorLast2.rotation);
 
 					trafficGeneratorBool=false;
 				}
 
-				if (x != null) {
+				if (trafficCar1 != null) {
 
-					x.transform.LookAt (carDestinLast.transform);
+					trafficCar1.transform.LookAt (carDestinLast.transform);
 				}
-				if (y != null) {
+				if (trafficCar2 != null) {
 
-					y.transform.LookAt (carDestinLast.transform);
-				}
-
-				if (x != null) {
-
-					x.transform.position = Vector3.MoveTowards (x.transform.position, carDestinLast.transform.position , 0.6f);
+					trafficCar2.transform.LookAt (carDestinLast.transform);
 				}
 
-				if (y != null) {
+				if (trafficCar1 != null) {
 
-					y.transform.position = Vector3.MoveTowards (y.transform.position, carDestinLast.transform.position , 0.5f);
+					trafficCar1.transform.position = Vector3.MoveTowards (trafficCar1.transform.position, carDestinLast.transform.position , 0.6f);
+				}
+
+				if (trafficCar2 != null) {
+
+					trafficCar2.transform.position = Vector3.MoveTowards (trafficCar2.transform.position, carDestinLast.transform.position , 0.5f);
 				}
 
 
 				//Breaking
-				if (x != null && Vector3.Distance (x.transform.position, carDestinLast.transform.position) <= 5f) { 
-					Destroy (x);
+				if (trafficCar1 != null && Vector3.Distance (trafficCar1.transform.position, carDestinLast.transform.position) <= 5f) { 
+					Destroy (trafficCar1);
 				}
 
-				if (y != null && Vector3.Distance (y.transform.position, carDestinLast.transform.position) <= 5f) { 
-					Destroy (y);
+				if (trafficCar2 != null && Vector3.Distance (trafficCar2.transform.position, carDestinLast.transform.position) <= 5f) { 
+					Destroy (trafficCar2);
 				}
 
 
