@@ -9,7 +9,7 @@ public class controllerMainMenu : MonoBehaviour {
     /// <summary>
     /// True while the policy panel is shown; the loading screen runs only when this is false.
     /// </summary>
-    bool yesRunTheGame = false;
+    bool awaitingConsent = false;
 
     //AD LOADING
     public GameObject loadingPanel;
@@ -28,12 +28,12 @@ public class controllerMainMenu : MonoBehaviour {
         // An unset "accepted" key reads as 0, so the first launch shows the policy panel.
         if (PlayerPrefs.GetInt("accepted") == 0) {
             ppPanel.gameObject.SetActive(true);
-            yesRunTheGame = true;
+            awaitingConsent = true;
         }
         else if (PlayerPrefs.GetInt("accepted") == 1)
         {
             ppPanel.gameObject.SetActive(false);
-            yesRunTheGame = false;
+            awaitingConsent = false;
         }
 
         declineText.gameObject.SetActive(false);
@@ -57,15 +57,15 @@ public class controllerMainMenu : MonoBehaviour {
         if (PlayerPrefs.GetInt("accepted") == 0)
         {
             ppPanel.gameObject.SetActive(true);
-            yesRunTheGame = true;
+            awaitingConsent = true;
         }
         else if (PlayerPrefs.GetInt("accepted") == 1)
         {
             ppPanel.gameObject.SetActive(false);
-            yesRunTheGame = false;
+            awaitingConsent = false;
         }
 
-        if (!yesRunTheGame)
+        if (!awaitingConsent)
         {
             if (isLoading)
             {
