@@ -174,7 +174,7 @@ public class GameManager : MonoBehaviour {
 		HeyzapAds.start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
 		HZInterstitialAd.fetch("default");
 
-		admob.Admob.Instance().interstitialEventHandler += onInterstitialEvent;//for inteerstiial ad event
+		admob.Admob.Instance().interstitialEventHandler += onInterstitialEvent;//for interstitial ad event
 
 		admob.Admob.Instance().initAdmob("BannerId", "YOUR_ADMOB_INTERSTITIAL_ID");
 		admob.Admob.Instance ().loadInterstitial ();
